@@ -29,7 +29,7 @@ namespace Free3DVideoMaker
 				return false;
 			
 			bool isFirstMediaFileOpened = false;
-			lock (fileLock)
+			lock (loadLock)
 			{
 				isFirstMediaFileOpened = isFileOpened;
 			}
@@ -44,7 +44,7 @@ namespace Free3DVideoMaker
 			
 			bool isSecondMediaFileOpened = false;
 			// The second file's state is the isPlaying flag, guarded by writeLock rather than
-			// fileLock.
+			// loadLock.
 			lock (writeLock)
 			{
 				isSecondMediaFileOpened = isPlaying;

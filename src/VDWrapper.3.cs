@@ -3,9 +3,6 @@ namespace Free3DVideoMaker
     using System;
     using System.Runtime.CompilerServices;
     using Free3DVideoMaker.VDInterop;
-    using AlnoZa.AppFx;
-    using AlnoZa.DialogForms;
-    using AlnoZa.NativeUtils;
 
     public partial class VDWrapper
     {

@@ -1,5 +1,5 @@
 using Free3DVideoMaker.VDInterop;
-using Free3DVideoMaker.VDInterop.VDInteropDefs;
+using static Free3DVideoMaker.VDInterop.VDInteropDefs;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -369,7 +369,7 @@ namespace Free3DVideoMaker
             }
             // The flag is set under the shared lock and only after the engine reports success, so
             // a failed open never marks the file as opened.
-            lock (P49dlennC)
+            lock (loadLock)
             {
                 isFileOpened = true;
             }

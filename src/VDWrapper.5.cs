@@ -72,7 +72,7 @@ namespace Free3DVideoMaker
             }
             catch (Exception) { }
 
-            lock (firstFileLock)
+            lock (loadLock)
             {
                 isFileOpened = false;
             }
@@ -86,7 +86,7 @@ namespace Free3DVideoMaker
             // is still cleared under writeLock.
             try
             {
-                ReleaseSecondMediaFile();
+                ReleaseFirstMediaFileOnServer();
             }
             catch (Exception) { }
 
@@ -187,7 +187,7 @@ namespace Free3DVideoMaker
         public void ShowOutputVideoFrame(bool show)
         {
             EnsureFirstMediaFileOpened();
-            BoolStateCallback showOutputVideoFrame = procedureSlot63.GetProc();
+            BoolStateCallback showOutputVideoFrame = outputFrameShowProc.GetProc();
             showOutputVideoFrame(show);
         }
 
@@ -268,7 +268,7 @@ namespace Free3DVideoMaker
         public void DestroyOutputVideoFrameWindow()
         {
             EnsureFirstMediaFileOpened();
-            HeightQuery destroyOutputVideoFrameWindow = procedureSlot74.GetProc();
+            HeightQuery destroyOutputVideoFrameWindow = outputFrameDestroyProc.GetProc();
             destroyOutputVideoFrameWindow();
         }
         
@@ -293,7 +293,7 @@ namespace Free3DVideoMaker
         public void KeepAspectRatioForOutputFrameWindow(bool keep)
         {
             EnsureStarted();
-            OutputFrameAspectRatioKeeper keepAspectRatioForOutputFrameWindow = procedureSlot77.GetProc();
+            OutputFrameAspectRatioKeeper keepAspectRatioForOutputFrameWindow = outputFrameAspectRatioProc.GetProc();
             keepAspectRatioForOutputFrameWindow(keep);
         }
         

@@ -143,7 +143,7 @@ namespace Free3DVideoMaker
         {
             EnsureSecondMediaFileOpened();
 
-            var proc = procedureSlot90.GetProc();
+            var proc = startFrameSecondGetter.GetProc();
             long frameNumber = 0;
             proc(ref frameNumber);
             return frameNumber;

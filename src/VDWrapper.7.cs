@@ -1,8 +1,5 @@
 using System.Runtime.CompilerServices;
 using DVDVideoSoft.AppFx;
-using DVDVideoSoft.IO;
-using DVDVideoSoft.Logging;
-using DVDVideoSoft.Settings;
 using DVDVideoSoft.Utils;
 using Free3DVideoMaker.VDInterop;
 
@@ -63,7 +60,7 @@ namespace Free3DVideoMaker
     public void SetCurrentAnaglyphMethod(VDInteropDefs.Video3DAnaglyphMethod methodId)
     {
       EnsureStarted();
-      InvokeIndex(Lc7X1kDbot.GetProc(), (int)methodId);
+      InvokeIndex(anaglyphMethodSetter.GetProc(), (int)methodId);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -114,7 +114,7 @@ namespace Free3DVideoMaker
 			BindFlagWrite(procedureSlot60, nativeHandle);
 			BindBoolProbe(procedureSlot61, nativeHandle);
 			BindBoolProbe(procedureSlot62, frameBufferHandle);
-			BindBoolState(procedureSlot63, nativeHandle);
+			BindBoolState(outputFrameShowProc, nativeHandle);
 			BindCount(procedureSlot64, nativeHandle);
 			BindCount(procedureSlot65, frameBufferHandle);
 			BindMode(procedureSlot66, nativeHandle);
@@ -125,10 +125,10 @@ namespace Free3DVideoMaker
 			BindVersion(procedureSlot71, nativeHandle);
 			BindWidth(procedureSlot72, nativeHandle);
 			BindWidth(procedureSlot73, frameBufferHandle);
-			BindHeight(procedureSlot74, nativeHandle);
+			BindHeight(outputFrameDestroyProc, nativeHandle);
 			BindToggle(procedureSlot75, nativeHandle);
 			BindToggle(procedureSlot76, frameBufferHandle);
-			BindToggleApply(procedureSlot77, nativeHandle);
+			BindToggleApply(outputFrameAspectRatioProc, nativeHandle);
 			BindOffset(procedureSlot78, nativeHandle);
 			BindOffset(procedureSlot79, frameBufferHandle);
 			BindRangeCallback(procedureSlot80, nativeHandle);
@@ -141,7 +141,7 @@ namespace Free3DVideoMaker
 			BindPairRange(procedureSlot87, nativeHandle);
 			BindPairRange(procedureSlot88, frameBufferHandle);
 			BindFlush(procedureSlot89, nativeHandle);
-			BindFlush(procedureSlot90, frameBufferHandle);
+			BindFlush(startFrameSecondGetter, frameBufferHandle);
 			BindChannel(procedureSlot91, nativeHandle);
 			BindChannel(procedureSlot92, frameBufferHandle);
 			BindSample(procedureSlot93, nativeHandle);

@@ -108,7 +108,7 @@ namespace Free3DVideoMaker
             ResetSetIntPairFlag(procedureSlot60);
             ResetRenderProcedure(procedureSlot61);
             ResetRenderProcedure(procedureSlot62);
-            ResetSetBoolOption2(procedureSlot63);
+            ResetSetBoolOption2(outputFrameShowProc);
             ResetSeekProcedure(procedureSlot64);
             ResetSeekProcedure(procedureSlot65);
             ResetMixAudioProcedure(procedureSlot66);
@@ -119,10 +119,10 @@ namespace Free3DVideoMaker
             ResetReleaseEngine(procedureSlot71);
             ResetCloseSession(procedureSlot72);
             ResetCloseSession(procedureSlot73);
-            ResetPollStatus(procedureSlot74);
+            ResetPollStatus(outputFrameDestroyProc);
             ResetSetBoolFlag(procedureSlot75);
             ResetSetBoolFlag(procedureSlot76);
-            ResetSetBoolOption(procedureSlot77);
+            ResetSetBoolOption(outputFrameAspectRatioProc);
 
             ResetSetLongOnly(procedureSlot78);
             ResetSetLongOnly(procedureSlot79);
@@ -136,7 +136,7 @@ namespace Free3DVideoMaker
             ResetExitProcedure(procedureSlot87);
             ResetExitProcedure(procedureSlot88);
             ResetReadLongByRef(procedureSlot89);
-            ResetReadLongByRef(procedureSlot90);
+            ResetReadLongByRef(startFrameSecondGetter);
             ResetSaveStateProcedure(procedureSlot91);
             ResetSaveStateProcedure(procedureSlot92);
             ResetRestoreStateProcedure(procedureSlot93);
@@ -258,13 +258,7 @@ namespace Free3DVideoMaker
         /// these types. A holder of any other delegate type throws InvalidCastException at the
         /// cast, before any native call is made.
         /// </summary>
-        private delegate UInt32 ActivateProc(UInt64 destHandle);
-        private delegate UInt32 FilterListProvider();
-        private delegate UInt32 FlagToValueCallback(bool isSignedFormat);
         private delegate UInt32 FrameWriteProc();
-        private delegate UInt32 CloseProc();
-        private delegate UInt32 BindSlaveServerKey(VDInterop.VDInteropDefs.KeyToBindWithSlaveServer x);
-        private delegate UInt32 BindPrimaryServerKey(VDInterop.VDInteropDefs.KeyToBindWithPrimaryServer x);
 
         /// <summary>
         /// The flag is passed straight through, and the procedure's raw status is returned

@@ -5,13 +5,6 @@ namespace Free3DVideoMaker
 	public partial class VDWrapper
 	{
 		/// <summary>
-		/// Public static readonly strings can be assigned only in a static field initializer or in
-		/// the static constructor. After type initialization they are fixed for the life of the
-		/// AppDomain.
-		/// </summary>
-		public static readonly string CannotLoadFileUnsupported;
-		public static readonly string OpenMediaFileFailed;
-		/// <summary>
 		/// These flags default to false, so a new wrapper starts with nothing loaded or opened,
 		/// nothing playing and nothing disposed.
 		/// </summary>
@@ -127,8 +120,8 @@ namespace Free3DVideoMaker
 		private NativeProcedureHolder<OutputFrameAspectRatioKeeper> outputFrameAspectRatioProc;
 		private NativeProcedureHolder<InputFrameFeeder> procedureSlot78;
 		private NativeProcedureHolder<InputFrameFeeder> procedureSlot79;
-		private NativeProcedureHolder<ExFrameFeeder> procedureSlot80;
-		private NativeProcedureHolder<ExFrameFeeder> procedureSlot81;
+		private NativeProcedureHolder<InputExFrameFeeder> procedureSlot80;
+		private NativeProcedureHolder<InputExFrameFeeder> procedureSlot81;
 		private NativeProcedureHolder<OutputFrameFeeder> procedureSlot82;
 		private NativeProcedureHolder<OutputExFrameFeeder> procedureSlot83;
 		private NativeProcedureHolder<BufferProc> procedureSlot84;
@@ -168,12 +161,5 @@ namespace Free3DVideoMaker
 		private NativeProcedureHolder<CloseQuery> firstInputFrameCopier;
 		private NativeProcedureHolder<CloseQuery> procedureSlot114;
 		private NativeProcedureHolder<FlushQuery> outputFrameCopier;
-
-		/// <summary>
-		/// Private counterparts of the public messages above follow the same readonly rule.
-		/// </summary>
-		private static readonly string InvalidFileNameFormat;
-		private static readonly string UnsupportedFileFormat;
-		private static readonly string MissingFileMessage;
 	}
 }
