@@ -7,7 +7,6 @@ using DVDVideoSoft.DialogForms;
 using DVDVideoSoft.Controls;
 using DVDVideoSoft.AppFx;
 
-using Free3DVideoMaker.Utils;
 using Free3DVideoMaker.Defs;
 using Free3DVideoMaker.VDInterop;
 

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using AlnoZa.AppFx;
+using DVDVideoSoft.AppFx;
 
 using Free3DVideoMaker.Defs;
 using Free3DVideoMaker.VDInterop;
@@ -388,16 +388,16 @@ namespace Free3DVideoMaker
             {
                 // The output frame is resized together with the first source, so with only the
                 // second file open the output preview keeps its previous size.
-                videoWrapper.ResetInputVideoFrameSizeFromFirstSrc(firstPreviewBox.Handle,
+                videoWrapper.ResetInputVideoFrameSizeFromFirstSrc(GetRectKind(firstPreviewBox),
                     keepAspectRatio && alignCenterImages);
-                videoWrapper.ResetOutputVideoFrameSize(centerPreview.Handle,
+                videoWrapper.ResetOutputVideoFrameSize(GetRectKind(centerPreview),
                     keepAspectRatio && alignCenterImages);
             }
 
             if (!videoWrapper.IsSecondMediaFileOpened())
                 return;
 
-            videoWrapper.ResetInputVideoFrameSizeFromSecondSrc(secondPreviewBox.Handle,
+            videoWrapper.ResetInputVideoFrameSizeFromSecondSrc(GetRectKind(secondPreviewBox),
                 keepAspectRatio && alignCenterImages);
         }
 
@@ -422,11 +422,11 @@ namespace Free3DVideoMaker
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UpdateActionButton()
         {
-            DGuX3dwrco.Enabled = true;
+            playInputButton.Enabled = true;
 
-            // The action button is enabled only while the current output file exists on disk.
+            // The play button is enabled only while the current output file exists on disk.
             if (!File.Exists(currentFileName))
-                DGuX3dwrco.Enabled = false;
+                playInputButton.Enabled = false;
         }
     }
 }

@@ -11,7 +11,7 @@ using DVDVideoSoft.Utils;
 
 using Conversion;
 using Free3DVideoMaker.Defs;
-using Free3DVideoMaker.VDInterop.VDInteropDefs;
+using static Free3DVideoMaker.VDInterop.VDInteropDefs;
 
 namespace Free3DVideoMaker
 {
@@ -165,7 +165,7 @@ namespace Free3DVideoMaker
             }
 
             parameters = new TextHolder();
-            parameters.Text = outputPath;
+            parameters.SetText(outputPath);
 
             actionButton.Text = ResourceStrings.StringTable.gm(3928);
             statusLabel.Visible = true;
@@ -309,7 +309,7 @@ namespace Free3DVideoMaker
 
         private void OnFileMenuOpening(object e, EventArgs h)
         {
-            ApplyFileMenuState(fileMenuItem2.Checked);
+            SetKeepAspectRatio(fileMenuItem2.Checked);
         }
 
         private void OnToolsMenuOpening(object e, EventArgs h)
@@ -319,7 +319,7 @@ namespace Free3DVideoMaker
 
         private void OnHelpMenuOpening(object e, EventArgs h)
         {
-            ApplyHelpMenuState(helpMenuItem.Checked);
+            SetShowImageFrameBorders(helpMenuItem.Checked);
         }
 
         private void OnEnablePreviewClick(object e, EventArgs h)
@@ -407,7 +407,7 @@ namespace Free3DVideoMaker
 
         private void OnCopyScreenshotsClick(object e, EventArgs h)
         {
-            MainFormHelper.CopyApplicationScreenshotsToClipboard(bitmapFrame1In, bitmapFrameOut, bitmapFrame2In, videoWrapper);
+            MainFormHelper.CopyApplicationScreenshotsToClipboard(firstPreviewBox, centerPreview, secondPreviewBox, videoWrapper);
         }
 
         /// <summary>

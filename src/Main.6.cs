@@ -11,7 +11,7 @@ namespace Free3DVideoMaker
     using DVDVideoSoft.DialogForms;
     using Free3DVideoMaker.Defs;
     using VDInterop;
-    using VDInterop.VDInteropDefs;
+    using static VDInterop.VDInteropDefs;
 
     public partial class Main : DvsMain
     {

@@ -143,6 +143,7 @@ namespace Free3DVideoMaker
             // 
             resources.ApplyResources(this.inputPathBox, "inputPathBox");
             this.inputPathBox.Name = "inputPathBox";
+            this.inputPathBox.TextChanged += new System.EventHandler(this.OnInputPathChanged);
             this.inputPathBox.TextChanged += new System.EventHandler(this.OnClearClick);
             // 
             // actionButton
@@ -386,7 +387,7 @@ namespace Free3DVideoMaker
             // 
             this.fitMenuItem.Name = "fitMenuItem";
             resources.ApplyResources(this.fitMenuItem, "fitMenuItem");
-            this.fitMenuItem.Click += new System.EventHandler(this.OnCopySecondInputClick);
+            this.fitMenuItem.Click += new System.EventHandler(this.CopySecondInputFrameToClipboard_Click);
             // 
             // resetMenuItem
             // 

@@ -35,7 +35,7 @@ namespace Free3DVideoMaker
         private FrameInterval secondInterval;
         private FrameIntervalProcessor intervalProcessor = new FrameIntervalProcessor();
         private VDInteropDefs.MediaCompressorOptions compressorOptions = new VDInteropDefs.MediaCompressorOptions();
-        private VDInteropDefs.Video3DAnaglyphMethod anaglyphMethod = VDInteropDefs.Video3DAnaglyphMethod.None;
+        private VDInteropDefs.Video3DAnaglyphMethod anaglyphMethod = VDInteropDefs.Video3DAnaglyphMethod.VIDEO_3D_ANAGLYPH_METHOD_UNKNOWN;
         private VDInteropDefs.MediaFileOptions firstFileOptions = new VDInteropDefs.MediaFileOptions();
         private VDInteropDefs.MediaFileOptions secondFileOptions = new VDInteropDefs.MediaFileOptions();
         private VDInteropDefs.VideoStreamOptions firstVideoStreamOptions = new VDInteropDefs.VideoStreamOptions();
@@ -65,7 +65,7 @@ namespace Free3DVideoMaker
         private Button actionButton;
         private Button linkButton;
         private Button stopAllButton;
-        private Panel mainPanel;
+        private Panel contentPanel;
         private BackgroundWorker conversionWorker;
         private OpenFileDialog inputFileDialog;
         private SaveFileDialog outputFileDialog;
@@ -96,7 +96,7 @@ namespace Free3DVideoMaker
         private ToolStripMenuItem outputMenuItem;
         private CheckBox rememberChoiceCheckBox;
         private ToolStripSeparator fourthSeparator;
-        private Button playOutputButton;
+        private Button playInputButton;
         private BackgroundWorker conversionWorker2;
         private RangeSelector firstRangeSelector;
         private RangeSelector secondRangeSelector;
@@ -227,7 +227,6 @@ namespace Free3DVideoMaker
             UpdateButtonStates();
             UpdateLinkButton();
 
-            inputFileDialog.Filter = Strings.Messages.gm(3744);
             // An empty localized filter string would leave the open dialog with no filter, so the
             // built-in list of all video formats is used in its place.
             if (string.IsNullOrEmpty(inputFileDialog.Filter))
@@ -328,7 +327,7 @@ namespace Free3DVideoMaker
             }
 
             firstPlayButton.Enabled = firstPlayEnabled;
-            playOutputButton.Enabled = playOutputEnabled;
+            playInputButton.Enabled = playOutputEnabled;
             stopAllButton.Enabled = stopAllEnabled;
             linkButton.Enabled = linkEnabled;
             actionButton.Enabled = actionEnabled;

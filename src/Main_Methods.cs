@@ -1,8 +1,6 @@
 using System;
 using Conversion;
 using DVDVideoSoft.AppFx;
-using DVDVideoSoft.AppFx.Specific;
-using DVDVideoSoft.BaseDefinitions;
 
 namespace Free3DVideoMaker
 {
@@ -378,7 +376,7 @@ namespace Free3DVideoMaker
 					{
 						try
 						{
-							currentFileName = (string)holder.Text;
+							currentFileName = (string)holder.GetText();
 
 							VDInterop.VDInteropDefs.FileConversionCallbackOptions fc =
 								new VDInterop.VDInteropDefs.FileConversionCallbackOptions();
@@ -391,7 +389,7 @@ namespace Free3DVideoMaker
 
 							videoWrapper.ActivateCompressor(compressorOptions.id);
 
-							videoWrapper.SaveMediaFile((string)holder.Text, fc);
+							videoWrapper.SaveMediaFile((string)holder.GetText(), fc);
 						}
 						catch (VDException fileConversion)
 						{

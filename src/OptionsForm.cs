@@ -7,6 +7,12 @@ using VDI = Free3DVideoMaker.VDInterop.VDInteropDefs;
 namespace Free3DVideoMaker {
   public class OptionsForm : OptionsFormBase {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public OptionsForm(Form owner) {
+      InitializeComponent();
+      Owner = owner;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected override ComboBox GetLanguageCombo() {
       return lang;
     }
@@ -71,7 +77,7 @@ namespace Free3DVideoMaker {
       }
     }
 
-    IList<VDI.MediaCompressorOptions> _compressorsList = null;
+    IList<VDI.MediaCompressorOptions> _compressorsList = new List<VDI.MediaCompressorOptions>();
     public IList<VDI.MediaCompressorOptions> CompressorsList {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       set {
@@ -87,7 +93,7 @@ namespace Free3DVideoMaker {
       }
     }
 
-    VDI.MediaCompressorOptions _selectedCompressor = null;
+    VDI.MediaCompressorOptions _selectedCompressor;
     public VDI.MediaCompressorOptions SelectedCompressor {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       get {
@@ -205,7 +211,7 @@ namespace Free3DVideoMaker {
         }
       }
 
-      VDI.MediaCompressorOptions _compressorOptions = null;
+      VDI.MediaCompressorOptions _compressorOptions;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

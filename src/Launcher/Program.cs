@@ -1,0 +1,13 @@
+using System;
+
+namespace Launcher
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Startup.RunApplication();
+        }
+    }
+}
