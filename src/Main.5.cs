@@ -254,7 +254,7 @@ namespace Free3DVideoMaker
             }
             // The frame at the first selector's position is requested again so the preview shows
             // the newly chosen method.
-            currentFrame = firstRangeSelector.Position;
+            currentFrame = firstInterval.StartFrame + firstRangeSelector.Position;
             RequestFrameAtOffset(true, true, currentFrame);
         }
 
