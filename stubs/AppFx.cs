@@ -159,7 +159,7 @@ namespace DVDVideoSoft.DialogForms
         public DialogResult ShowModal(PropsProvider props)
         {
             ComboBox combo = GetLanguageCombo();
-            string current = props.Get(LocalizationManager.CultureKey, CultureInfo.CurrentUICulture.Name);
+            string current = CultureInfo.CurrentUICulture.Name;
             combo.DisplayMember = "NativeName";
             combo.Items.Clear();
             foreach (CultureInfo ci in GetCultures())

@@ -136,7 +136,7 @@ namespace DVDVideoSoft.AppFxApi
             splash.ClientSize = image.Size;
             splash.BackgroundImage = image;
             splash.Show();
-            splash.Update();
+            Application.DoEvents();
             return splash;
         }
     }

@@ -242,7 +242,7 @@ X ExportProcedure(const W *name)
 	S.open = 1;
 	return 0;
 }
-X CloseEngine(void) { S.open = 0; return 0; }
+X CloseEngine(void) { S.open = 0; S.swap = 0; if (S.peer) S.peer->swap = 0; return 0; }
 X ColorProc(W *buf, U *len) { U n = S.open ? (S.wlen < *len ? S.wlen : *len) : 0; memcpy(buf, S.wname, n * sizeof(W)); *len = n; return S.open ? 0 : fail(0, EBADF); }
 X FramesCountGetter(int64_t *n) { *n = S.open ? S.frames : 0; return S.open ? 0 : fail(0, EBADF); }
 X FrameSizeGetter(int32_t *w, int32_t *h) { *w = S.open ? S.v.width : 0; *h = S.open ? S.v.height : 0; return S.open ? 0 : fail(0, EBADF); }

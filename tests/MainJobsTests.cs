@@ -92,6 +92,7 @@ namespace Free3DVideoMaker.Tests
                 Assert.True(Ui.Get<bool>(main, "isHintShown"));
                 Ui.Click(main, "RefreshUiState");
                 Assert.False(On(main, "actionButton"));
+                Ui.Call(main, "CloseSecondSource", false);
                 Assert.True((bool)Ui.Call(main, "OpenSecondSource", B, true));
                 Ui.Call(main, "CloseFirstSource", false);
                 Assert.True((bool)Ui.Call(main, "OpenFirstSource", A, true));
@@ -136,6 +137,10 @@ namespace Free3DVideoMaker.Tests
                 Ui.Click(main, "OnRunClick");
                 Assert.False(Engine(main).GetIsSwap3DVideoSources());
                 Assert.Equal(new[] { 39, 59 }, new[] { Sel(main, "second").Maximum, Sel(main, "output").Maximum });
+                Ui.Click(main, "OnRunClick");
+                Ui.Call(main, "CloseSecondSource", false);
+                Assert.True((bool)Ui.Call(main, "OpenSecondSource", B, true));
+                Assert.False(Engine(main).GetIsSwap3DVideoSources());
                 main.Close();
             });
         }
