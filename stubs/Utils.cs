@@ -60,12 +60,6 @@ namespace DVDVideoSoft.Utils
 
         public void Set(string name, object value) { values[name] = value; }
 
-        public T Get<T>(string name, T defaultValue)
-        {
-            object value;
-            return values.TryGetValue(name, out value) ? (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture) : reader.Get(name, defaultValue);
-        }
-
         void IPropsSaveToHelper.AddStorableValue(string name, object defaultValue)
         {
             storable.Add(name);
