@@ -317,7 +317,7 @@ namespace Free3DVideoMaker.Tests
                 Assert.False(Engine(main).IsStarted());
                 Assert.True(Ui.Pump(() => !Ui.Get<BackgroundWorker>(main, "conversionWorker").IsBusy));
                 Assert.InRange(Frames(target), 0, 499);
-                Assert.Equal(target, SettingsManager.GetInstance().PropertiesProvider.Get(Strings.Messages.gm(3020), ""));
+                Assert.Equal(target, Ui.Get<System.Collections.Generic.Dictionary<string, object>>(SettingsManager.GetInstance().PropertiesProvider, "values")[Strings.Messages.gm(3020)]);
             });
         }
 
