@@ -330,6 +330,8 @@ X AlphaProc(const W *name, Callbacks cb)
 	int a = 20;
 	char cname[64];
 	if (S.comp) { utf8(S.comps[S.comp - 1].name, cname, sizeof cname); argv[a++] = "-c:v"; argv[a++] = cname; }
+	char *base = strrchr(out, '/') ? strrchr(out, '/') + 1 : out + 5;
+	if (!strchr(base, '.')) { argv[a++] = "-f"; argv[a++] = "avi"; }
 	argv[a++] = out;
 	S.stopped = 0;
 	if (!(f = run(argv, &pid))) return fail(errno, 20);

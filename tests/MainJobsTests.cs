@@ -223,12 +223,12 @@ namespace Free3DVideoMaker.Tests
                 Ui.Call(main, "SetSources", A, B);
                 var seen = new List<int>();
                 Ui.Get<BackgroundWorker>(main, "conversionWorker").ProgressChanged += (s, e) => seen.Add(e.ProgressPercentage);
-                Ui.Get<TextBox>(main, "inputPathBox").Text = target = Output("made.avi");
+                Ui.Get<TextBox>(main, "inputPathBox").Text = target = Output("12364");
                 Ui.Click(main, "ConvertMediaFiles");
                 Assert.True(Directory.Exists(Path.GetDirectoryName(target)));
                 Assert.True(Ui.Get<ProgressBar>(main, "progressBar").Visible && Ui.Get<Label>(main, "statusLabel").Visible);
                 Assert.True(Ui.Pump(() => Action(main) == ActionType.Normal));
-                Assert.Equal(40, Frames(target));
+                Assert.Equal("40\navi", Clips.Probe(target, "nb_read_frames:format=format_name").Replace("\r", ""));
                 Assert.Contains(100, seen);
                 Assert.True(On(main, "playInputButton"));
                 main.Close();
