@@ -312,7 +312,7 @@ namespace Free3DVideoMaker
                     }
                 }
 
-                this.videoWrapper.RequestInputVideoFrameFromSecondSrc(this.firstFileOptions.firstVideoFramePos + 1);
+                this.videoWrapper.RequestInputVideoFrameFromSecondSrc(this.secondFileOptions.firstVideoFramePos + 1);
                 if (videoWrapper.IsFirstMediaFileOpened())
                 {
                     this.videoWrapper.RequestOutputVideoFrame(this.firstFileOptions.firstVideoFramePos + 1);

@@ -202,9 +202,9 @@ namespace Free3DVideoMaker
             options.UsePreviousMainWindowPosition = usePreviousWindowPosition;
             options.OpenLastInputFilesAtStarting = hasPendingDub;
             // With the wrapper not started there are no compressors to list, so the dialog gets an
-            // empty list and a default selection.
+            // empty list and keeps the current selection.
             options.CompressorsList = videoWrapper.IsStarted() ? videoWrapper.GetListOfCompressors() : new List<MediaCompressorOptions>();
-            options.SelectedCompressor = videoWrapper.IsStarted() ? compressorOptions : default(MediaCompressorOptions);
+            options.SelectedCompressor = compressorOptions;
             options.CheckUpdatesClicked += OnCheckForUpdatesClicked;
             options.CultureChanged += ApplyLanguage;
             // The dialog is registered with the localization manager only while it is open and

@@ -324,10 +324,9 @@ namespace Free3DVideoMaker
 
 		private void ApplyLanguage(string s)
 		{
-			// The current culture is written before the new one is applied.
-			locMgr.WriteCurrentCulture();
-
 			locMgr.ApplyCultureForAll(s);
+			// The culture is written once it is applied, so the chosen one is kept.
+			locMgr.WriteCurrentCulture();
 
 			// The anaglyph combo box is refilled after the culture changes so its entries follow
 			// the new language.

@@ -100,8 +100,8 @@ namespace Free3DVideoMaker.Tests
                 Assert.NotSame(firstItem, combo.Items[0]);
                 Assert.Equal(4, combo.Items.Count);
                 Assert.Equal(method, ((AnaglyphMethod)combo.SelectedItem).Id);
-                // The culture in force before the choice is what ApplyLanguage stores.
-                Assert.Equal(original, new RegistryPropsReader(Programs.GetRegKey(Programs.ID.Free3DVideoMaker)).Get("Culture", "?"));
+                // The chosen culture is stored at once, not only when the window closes.
+                Assert.Equal("de", new RegistryPropsReader(Programs.GetRegKey(Programs.ID.Free3DVideoMaker)).Get("Culture", "?"));
                 main.Close();
 
                 Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo(original);

@@ -35,7 +35,7 @@ namespace Free3DVideoMaker.Defs
         {
             fType = VideoFramesDisplayMethodType.DisplayAll;
             // Matches the text that VideoFramesDisplayTypeToString gives for DisplayAll.
-            fName = "Display first and second";
+            fName = "Display all";
         }
 
         public VideoFramesDisplayMethod(VideoFramesDisplayMethodType type, string name)
@@ -68,10 +68,8 @@ namespace Free3DVideoMaker.Defs
         {
             switch (val)
             {
-                // DisplayAll and DisplayFirstInputAndSecondInput give the same text, so the text
-                // alone cannot tell them apart.
                 case VideoFramesDisplayMethodType.DisplayAll:
-                    return "Display first and second";
+                    return "Display all";
                 case VideoFramesDisplayMethodType.DisplayFirstInput:
                     return "Display first";
                 case VideoFramesDisplayMethodType.DisplaySecondInput:
